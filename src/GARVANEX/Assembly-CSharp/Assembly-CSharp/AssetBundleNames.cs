@@ -1,0 +1,8 @@
+public enum AssetBundleNames
+{
+    gamedatas,
+    textures,
+    prefabs,
+    sounds,
+    others,
+}

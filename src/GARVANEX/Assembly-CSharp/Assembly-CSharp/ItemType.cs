@@ -1,0 +1,8 @@
+public enum ItemType
+{
+    Normal,
+    Tip,
+    Combi,
+    Split,
+    BagPop
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public enum PlayFrameType
+{
+    Forward,
+    PingPong
+}
+
+public enum PlayFrameEndType
+{
+    None,
+    Disable,
+    Destroy
+}

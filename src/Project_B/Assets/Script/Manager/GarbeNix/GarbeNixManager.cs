@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class GarbeNixManager : MonoBehaviour {
+    private static GarbeNixManager m_Instance;
+    public static GarbeNixManager Instance
+    {
+        get
+        {
+            if (m_Instance == null)
+            {
+                GameObject obj = new GameObject("GarbeNixManager");
+                m_Instance = obj.AddComponent<GarbeNixManager>();
+            }
+            return m_Instance;
+        }
+    }
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            OnExit();
+        }
+    }
+
+    public void Init()
+    {
+        CallAndoird("init", "YOUR_APP_KEY", "YOUR_APP_SECRET", "http://ads.example/server/p.php", "0", "http://ads.example", "VIDEO_AD_1", "MIXED_AD_1");
+    }
+
+    public void showBanner(string adID) {
+        CallAndoird("showBanner", adID);
+    }
+
+    public void ShowInter()
+    {
+        CallAndoird("showInter");
+    }
+
+    public void ShowReward()
+    {
+        CallAndoird("showReward");
+    }
+
+    public void OnExit()
+    {
+        CallAndoird("onExit");
+    }
+
+    private void CallAndoird(string methodName, params string[] parammters)
+    {
+        AndroidJavaClass jc = new AndroidJavaClass("com.talletra.dontcheatly.MainActivity");
+
+        jc.CallStatic(methodName, parammters);
+    }
+
+    public void RewardCallBack(string info) {
+        if (info.Equals("1"))
+            WindowManager.Instance.OpenWindow<Window_Tip>(WindowName.Window_Tip);
+    }
+
+    public void QuitCallBack(string info)
+    {
+        Application.Quit();
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class FPSCounter : MonoBehaviour
+{
+    private float m_LastUpdateShowTime = 0f;
+
+    private float m_UpdateShowDeltaTime = 0.1f;
+
+    private int m_FrameUpdate = 0;
+
+    private int m_FPS = 0;
+
+    private void Update()
+    {
+        ++m_FrameUpdate;
+
+        if (Time.realtimeSinceStartup - m_LastUpdateShowTime >= m_UpdateShowDeltaTime)
+        {
+            m_FPS = (int)(m_FrameUpdate / (Time.realtimeSinceStartup - m_LastUpdateShowTime));
+            m_FrameUpdate = 0;
+            m_LastUpdateShowTime = Time.realtimeSinceStartup;
+        }
+    }
+
+    private void OnGUI()
+    {
+        GUILayout.BeginVertical();
+        GUIStyle todostyle = new GUIStyle();
+        todostyle.fontSize = 40;
+        todostyle.normal.textColor = Color.green;
+        GUILayout.Label(m_FPS.ToString(), todostyle);
+        GUILayout.EndVertical();
+    }
+}
