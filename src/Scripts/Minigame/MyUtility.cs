@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MyUtility
 {
-    public static void Shake(int type)
+    public static void Shake(int type = 0)
     {
         if (!GameDataManager.IsShakeOn) return;
 

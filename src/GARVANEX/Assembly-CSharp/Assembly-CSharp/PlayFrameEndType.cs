@@ -2,7 +2,7 @@ using UnityEngine;
 
 public enum PlayFrameType
 {
-    Forward,
+    Loop,
     PingPong
 }
 

@@ -64,21 +64,21 @@ public class LevelBase : MonoBehaviour
         });
     }
 
-    public void Failed(float Time = 2f,bool ShowText = true, bool FlipAnim = false)
+    public void Failed(float Time = 2f,bool ShowText = true, bool FlipAnim = false, bool ignoreTime = false)
     {
         m_PointerTweener.OnComplete(null);
         UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-        CoroutineManager.Instance.DelayStart(Time, () => 
+        (ignoreTime ? (System.Action<float, System.Action>)CoroutineManager.Instance.DelayStartRealTime : CoroutineManager.Instance.DelayStart)(Time, () => 
         {
             WindowManager.Instance.OpenWindow<Window_Result>(WindowName.Window_Result).Failed(ShowText, FlipAnim);
         });
     }
 
-    public void Success(float Time = 2f,bool ShowText = true, bool FlipAnim = false)
+    public void Success(float Time = 2f,bool ShowText = true, bool FlipAnim = false, bool ignoreTime = false)
     {
         m_PointerTweener.OnComplete(null);
         UIRoot.Instance.m_LoadingBg.raycastTarget = true;
-        CoroutineManager.Instance.DelayStart(Time, () => 
+        (ignoreTime ? (System.Action<float, System.Action>)CoroutineManager.Instance.DelayStartRealTime : CoroutineManager.Instance.DelayStart)(Time, () => 
         {
             WindowManager.Instance.OpenWindow<Window_Result>(WindowName.Window_Result).Success(ShowText, FlipAnim);
         });

@@ -152,7 +152,7 @@ public class Window_Result : WindowBase
             m_ResultTween[1].Rewind();
     }
 
-    public void Success(bool ShowText,bool FlipAnim)
+    public void Success(bool ShowText = true, bool FlipAnim = false)
     {
         //更新关卡进度
         SoundManager.Instance.PlayEffect(SoundName.ui_success);
