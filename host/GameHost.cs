@@ -19,9 +19,10 @@ namespace Host
         public GameHost(TextWriter output) { m_Out = output; }
 
         // A fresh player with the first scene loaded and its first frames run.
-        public static GameHost Boot(TextWriter output, string dataPath = null)
+        public static GameHost Boot(TextWriter output, string dataPath = null, Action setup = null)
         {
             Simulation.Reset();
+            setup?.Invoke();
             if (dataPath != null) Application.persistentDataPath = dataPath;
             Simulation.PrefabMade += PrefabData.Apply;
             new GameObject("GameManager", typeof(GameManager));
@@ -68,12 +69,22 @@ namespace Host
             if (names.Length != 2) { m_Out.WriteLine("unknown command: " + target); return; }
             var component = Find<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == names[0]);
             if (component == null) { m_Out.WriteLine("nothing active carries " + names[0]); return; }
-            var method = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == (arg == null ? 0 : 1));
-            if (method == null) { m_Out.WriteLine(names[0] + " has no " + names[1]); return; }
-            var args = arg == null ? null : new[] { Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
-            try { method.Invoke(component, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == names[1]))
+            {
+                var parameters = method.GetParameters();
+                if (parameters.Count(p => !p.IsOptional) > (arg == null ? 0 : 1) || arg != null && parameters.Length == 0) continue;
+                var args = parameters.Select(p => Type.Missing).ToArray();
+                if (arg != null)
+                {
+                    var type = parameters[0].ParameterType;
+                    try { args[0] = type.IsEnum ? Enum.Parse(type, arg) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture); }
+                    catch (Exception e) when (e is FormatException || e is ArgumentException || e is InvalidCastException) { continue; }
+                }
+                try { method.Invoke(component, BindingFlags.OptionalParamBinding, null, args, CultureInfo.InvariantCulture); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                return;
+            }
+            m_Out.WriteLine(names[0] + " has no " + names[1] + (arg == null ? "" : " taking " + arg));
         }
 
         public static Window_Bag Bag { get { return WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag); } }
@@ -90,7 +101,14 @@ namespace Host
             var level = LevelManager.Instance.m_LevelNow;
             m_Out.WriteLine("windows: " + string.Join(", ", windows) + (level != null && level.gameObject.activeSelf ? " | level: " + level.m_LevelName : ""));
             // A title written one character a text reads as one text.
-            var texts = Find<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).GroupBy(t => t.transform.parent)
+            var root = UIRoot.Instance;
+            var overlays = new List<string>();
+            if (Time.timeScale == 0) overlays.Add("time stopped");
+            if (root.m_LoadingBg.color.a > 0.5f && root.m_LoadingBg.color.r < 0.1f) overlays.Add("black");
+            if (root.m_LoadingSign.enabled) overlays.Add("loading");
+            if (root.m_PopCloseTrigger.enabled) overlays.Add("pops: " + string.Join(", ", Find<PopBase>().Select(p => p.name)));
+            if (overlays.Count > 0) m_Out.WriteLine("screen: " + string.Join(", ", overlays));
+            var texts = Find<Text>().Where(t => t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text)).GroupBy(t => t.transform.parent)
                 .SelectMany(g => g.All(t => t.text.Length == 1) ? new[] { string.Concat(g.Select(t => t.text)) } : g.Select(t => t.text.Replace("\n", " / ")));
             m_Out.WriteLine("texts: " + string.Join(" | ", texts));
             var bag = Bag;

@@ -21,6 +21,9 @@ namespace Host
                 case "Level1":
                     prefab.GetComponent<Level1>().m_Hand.sprite = S("answerHand3");
                     break;
+                case "UIRoot":
+                    prefab.GetComponent<UIRoot>().m_PopCloseTrigger.enabled = false;
+                    break;
                 case "Window_Setting":
                     var setting = prefab.GetComponent<Window_Setting>();
                     setting.m_SoundSprites = new[] { S("soundOn"), S("soundOff") };

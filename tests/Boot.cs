@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Host;
 using UnityEngine;
@@ -13,13 +14,21 @@ namespace Tests
     {
         protected readonly string m_DataPath = Path.Combine(Path.GetTempPath(), "puzzle-tests-" + Guid.NewGuid().ToString("N"));
         protected readonly StringWriter m_Screen = new StringWriter();
+        protected readonly List<string> m_Logs = new List<string>();
         protected GameHost m_Host;
 
-        protected GameHost Boot()
+        protected GameHost Boot(Action setup = null)
         {
             Directory.CreateDirectory(m_DataPath);
-            return m_Host = GameHost.Boot(m_Screen, m_DataPath);
+            m_Logs.Clear();
+            return m_Host = GameHost.Boot(m_Screen, m_DataPath, () =>
+            {
+                Application.logMessageReceived += (message, stack, type) => m_Logs.Add(type + ": " + message);
+                setup?.Invoke();
+            });
         }
+
+        protected static T Window<T>(WindowName name) where T : WindowBase { return WindowManager.Instance.GetWindow<T>(name); }
 
         protected string Run(params string[] commands)
         {
