@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -12,6 +13,12 @@ namespace Host
             var frames = new Sprite[count];
             for (int i = 0; i < count; i++) frames[i] = S(name + i);
             return frames;
+        }
+
+        // Images that the prefab holds hidden until the level shows them.
+        static void Hide(params Image[] images)
+        {
+            foreach (var image in images) image.enabled = false;
         }
 
         public static void Apply(GameObject prefab)
@@ -36,6 +43,50 @@ namespace Host
                     break;
                 case "Level3":
                     prefab.GetComponent<Level3>().m_SkirtUpAnim.m_SpriteList = Frames("lv3SkirtUp", 3);
+                    break;
+                case "Level11":
+                    var level11 = prefab.GetComponent<Level11>();
+                    level11.m_HatColors = new[] { Color.white, Color.red, Color.yellow, Color.black, Color.clear, new Color(0, 0, 1), Color.green, new Color(1, 0, 1) };
+                    level11.m_LookMirrowSprites = Frames("lv11LookMirrow", 2);
+                    break;
+                case "Level12":
+                    var level12 = prefab.GetComponent<Level12>();
+                    System.Array.Resize(ref level12.m_MagicItems, 5);
+                    Hide(level12.m_MagicItems);
+                    break;
+                case "Level15":
+                    var level15 = prefab.GetComponent<Level15>();
+                    Hide(level15.m_Dark, level15.m_JerryRun, level15.m_HomeTape, level15.m_HomeCheess, level15.m_JerryTakeChess, level15.m_JerryStand, level15.m_JerryLook, level15.m_Happy, level15.m_Shock);
+                    level15.m_RightHandAnim.m_SpriteList = Frames("lv15RightHand", 2);
+                    break;
+                case "Level16":
+                    var level16 = prefab.GetComponent<Level16>();
+                    Hide(level16.m_Tree, level16.m_Stone);
+                    break;
+                case "Level17":
+                    var level17 = prefab.GetComponent<Level17>();
+                    Hide(level17.m_SnowWomans);
+                    level17.m_AnswerSprites = Frames("lv17Answer", 3);
+                    level17.m_HeartSprite = S("lv17Heart");
+                    break;
+                case "Level20":
+                    prefab.GetComponent<Level20>().m_BalloonSprites = new[] { S("lv20RedBalloon"), S("lv20BlueBalloon"), S("lv20YellowBalloon"), S("lv20GreenBalloon") };
+                    break;
+                case "Level22":
+                    var level22 = prefab.GetComponent<Level22>();
+                    level22.m_PaintSprites = Frames("lv22Paint", 2);
+                    level22.m_Snake.GetComponent<PlayFrameBySprites>().m_SpriteList = Frames("lv22Snake", 2);
+                    break;
+                case "Level23":
+                    var level23 = prefab.GetComponent<Level23>();
+                    Hide(level23.m_Anternna);
+                    level23.m_FireSprites = Frames("lv23Fire", 5);
+                    break;
+                case "Level25":
+                    var level25 = prefab.GetComponent<Level25>();
+                    Hide(level25.m_WearCloths);
+                    Hide(level25.m_WearFlowers);
+                    level25.m_SignSprites = Frames("lv25Sign", 3);
                     break;
             }
         }

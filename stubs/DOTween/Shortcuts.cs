@@ -7,56 +7,66 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
+        // As DOTween does, settings on a missing or killed tween are ignored.
+        internal static bool Live(Tween t) { return t != null && !t.m_Killed; }
+
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
         {
-            if (t.m_Killed) return t;
+            if (!Live(t)) return t;
             t.m_Loops = loops == 0 ? 1 : loops;
             t.m_LoopType = loopType;
             return t;
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (!t.m_Killed) t.m_Ease = ease; return t; }
-        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (!t.m_Killed) t.m_Delay = delay; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (!t.m_Killed) t.m_AutoKill = autoKillOnCompletion; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (!t.m_Killed) t.m_Unscaled = isIndependentUpdate; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnPause = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnStepComplete = action; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnComplete = action; return t; }
-        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (!t.m_Killed) t.m_OnRewind = action; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { if (Live(t)) t.m_Ease = ease; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { if (Live(t)) t.m_Delay = delay; return t; }
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { if (Live(t)) t.m_AutoKill = autoKillOnCompletion; return t; }
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (Live(t)) t.m_Unscaled = isIndependentUpdate; return t; }
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnStart = action; return t; }
+        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnPlay = action; return t; }
+        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnPause = action; return t; }
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnStepComplete = action; return t; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnComplete = action; return t; }
+        public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (Live(t)) t.m_OnRewind = action; return t; }
     }
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { t.DoPlay(); return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.DoPause(); return t; }
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) { t.DoRestart(includeDelay, changeDelayTo); }
-        public static void Rewind(this Tween t, bool includeDelay = true) { t.DoRewind(includeDelay); }
-        public static void Complete(this Tween t) { t.DoComplete(true); }
-        public static void Complete(this Tween t, bool withCallbacks) { t.DoComplete(withCallbacks); }
+        // As DOTween does, a control on a missing tween only warns.
+        static bool Valid(Tween t)
+        {
+            if (t == null) Debug.LogWarning("DOTween: this Tween is null, the call is ignored");
+            return t != null;
+        }
+
+        public static T Play<T>(this T t) where T : Tween { if (Valid(t)) t.DoPlay(); return t; }
+        public static T Pause<T>(this T t) where T : Tween { if (Valid(t)) t.DoPause(); return t; }
+        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) { if (Valid(t)) t.DoRestart(includeDelay, changeDelayTo); }
+        public static void Rewind(this Tween t, bool includeDelay = true) { if (Valid(t)) t.DoRewind(includeDelay); }
+        public static void Complete(this Tween t) { if (Valid(t)) t.DoComplete(true); }
+        public static void Complete(this Tween t, bool withCallbacks) { if (Valid(t)) t.DoComplete(withCallbacks); }
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t.m_Killed) return;
+            if (!Valid(t) || t.m_Killed) return;
             if (complete) t.DoComplete(true);
             t.Kill();
         }
 
         public static void PlayForward(this Tween t)
         {
-            if (t.m_Killed) return;
+            if (!Valid(t) || t.m_Killed) return;
             t.m_Backwards = false;
             if (t.m_Position < t.FullDuration) t.DoPlay();
         }
 
         public static void PlayBackwards(this Tween t)
         {
-            if (t.m_Killed) return;
+            if (!Valid(t) || t.m_Killed) return;
             t.m_Backwards = true;
             if (t.m_Position > 0) t.DoPlay();
         }
 
-        public static bool IsPlaying(this Tween t) { return !t.m_Killed && t.m_Playing; }
+        public static bool IsPlaying(this Tween t) { return Valid(t) && !t.m_Killed && t.m_Playing; }
     }
 
     public static class ShortcutExtensions
