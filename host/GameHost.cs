@@ -106,6 +106,9 @@ namespace Host
             if (Time.timeScale == 0) overlays.Add("time stopped");
             if (root.m_LoadingBg.color.a > 0.5f && root.m_LoadingBg.color.r < 0.1f) overlays.Add("black");
             if (root.m_LoadingSign.enabled) overlays.Add("loading");
+            if (SoundManager.Instance.m_ASBGM.volume == 0) overlays.Add("sound off");
+            var tip = WindowManager.Instance.GetWindow<Window_Tip>(WindowName.Window_Tip);
+            if (tip != null && tip.gameObject.activeInHierarchy) overlays.Add("tip picture " + tip.m_TipPic.sprite.name);
             if (root.m_PopCloseTrigger.enabled) overlays.Add("pops: " + string.Join(", ", Find<PopBase>().Select(p => p.name)));
             if (overlays.Count > 0) m_Out.WriteLine("screen: " + string.Join(", ", overlays));
             var texts = Find<Text>().Where(t => t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text)).GroupBy(t => t.transform.parent)

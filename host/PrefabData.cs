@@ -70,7 +70,11 @@ namespace Host
                     level17.m_HeartSprite = S("lv17Heart");
                     break;
                 case "Level20":
-                    prefab.GetComponent<Level20>().m_BalloonSprites = new[] { S("lv20RedBalloon"), S("lv20BlueBalloon"), S("lv20YellowBalloon"), S("lv20GreenBalloon") };
+                    var level20 = prefab.GetComponent<Level20>();
+                    level20.m_BalloonSprites = new[] { S("lv20RedBalloon"), S("lv20BlueBalloon"), S("lv20YellowBalloon"), S("lv20GreenBalloon") };
+                    var balloon = level20.m_BalloonGo.GetComponent<L20Balloon>();
+                    balloon.m_Trans = (RectTransform)balloon.transform;
+                    balloon.transform.SetParent(null, false); // a prefab of its own, not a part of the level
                     break;
                 case "Level22":
                     var level22 = prefab.GetComponent<Level22>();
