@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -72,9 +73,12 @@ namespace Host
             foreach (var method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(m => m.Name == names[1]))
             {
                 var parameters = method.GetParameters();
-                if (parameters.Count(p => !p.IsOptional) > (arg == null ? 0 : 1) || arg != null && parameters.Length == 0) continue;
+                bool pointer = parameters.Length == 1 && parameters[0].ParameterType == typeof(PointerEventData);
+                if (!pointer && (parameters.Count(p => !p.IsOptional) > (arg == null ? 0 : 1) || arg != null && parameters.Length == 0)) continue;
                 var args = parameters.Select(p => Type.Missing).ToArray();
-                if (arg != null)
+                if (pointer)
+                    args[0] = Pointer(arg);
+                else if (arg != null)
                 {
                     var type = parameters[0].ParameterType;
                     try { args[0] = type.IsEnum ? Enum.Parse(type, arg) : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture); }
@@ -85,6 +89,13 @@ namespace Host
                 return;
             }
             m_Out.WriteLine(names[0] + " has no " + names[1] + (arg == null ? "" : " taking " + arg));
+        }
+
+        // A pointer event at "X Y", or where the pointer last was.
+        static PointerEventData Pointer(string position)
+        {
+            var v = position == null ? new float[] { Input.mousePosition.x, Input.mousePosition.y } : position.Split(' ').Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+            return new PointerEventData(EventSystem.current) { position = new Vector2(v[0], v[1]) };
         }
 
         public static Window_Bag Bag { get { return WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag); } }

@@ -36,6 +36,11 @@ namespace Host
                     setting.m_SoundSprites = new[] { S("soundOn"), S("soundOff") };
                     setting.m_ShakeSprites = new[] { S("shakeOn"), S("shakeOff") };
                     break;
+                case "Window_Bag":
+                    var item = prefab.GetComponent<Window_Bag>().m_BagItemPrefab.GetComponent<BagItem>();
+                    item.m_Icon.enabled = false;
+                    item.transform.SetParent(null, false); // a prefab of its own, not a part of the window
+                    break;
                 case "Window_Result":
                     var result = prefab.GetComponent<Window_Result>();
                     for (int i = 0; i < 2; i++)

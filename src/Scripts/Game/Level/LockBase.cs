@@ -30,6 +30,7 @@ public abstract class LockBase : BagPopBase
     public override void Init(params object[] paramters)
     {
         base.Init(paramters);
+        m_Inited = true;
 
         for (int i = 0;i < m_Triggers.Length; i++)
         {

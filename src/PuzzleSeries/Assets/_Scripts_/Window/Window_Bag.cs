@@ -144,9 +144,10 @@ public class Window_Bag : WindowBase
         if (item != null && m_SelectedItem == item)
         {
             item.UnSelect();
-            item.Clear();
             m_SelectedItem = null;
         }
+        if (item != null)
+            item.Clear();
     }
 
     public void ClearBag()
