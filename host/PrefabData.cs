@@ -15,6 +15,14 @@ namespace Host
             return frames;
         }
 
+        // A part the level's prefab holds: a copy of the stand-in prefab of that class, inside the level.
+        static T Part<T>(GameObject level) where T : Component
+        {
+            var part = Object.Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, typeof(T).Name)).GetComponent<T>();
+            part.transform.SetParent(level.transform, false);
+            return part;
+        }
+
         // Images that the prefab holds hidden until the level shows them.
         static void Hide(params Image[] images)
         {
@@ -49,6 +57,20 @@ namespace Host
                 case "Level3":
                     prefab.GetComponent<Level3>().m_SkirtUpAnim.m_SpriteList = Frames("lv3SkirtUp", 3);
                     break;
+                case "Level6":
+                    var window = Part<OperationAnim>(prefab);
+                    window.m_OperationName = "MoveWindow";
+                    window.m_CanReverse = true;
+                    window.m_Anim = window.GetComponent<Animation>();
+                    window.m_Anim.clip = AssetBundleManager.Instance.LoadAsset<AnimationClip>(AssetBundleNames.others, "lv6MoveWindow");
+                    break;
+                case "Level7":
+                    var blinder = Part<OperationDrag>(prefab);
+                    blinder.m_OperationName = "DragBlinder";
+                    blinder.m_TargetPosMin = new[] { new Vector2(100, 100) };
+                    blinder.m_TargetPosMax = new[] { new Vector2(200, 200) };
+                    blinder.m_FailedReverse = true;
+                    break;
                 case "Level11":
                     var level11 = prefab.GetComponent<Level11>();
                     level11.m_HatColors = new[] { Color.white, Color.red, Color.yellow, Color.black, Color.clear, new Color(0, 0, 1), Color.green, new Color(1, 0, 1) };
@@ -58,6 +80,16 @@ namespace Host
                     var level12 = prefab.GetComponent<Level12>();
                     System.Array.Resize(ref level12.m_MagicItems, 5);
                     Hide(level12.m_MagicItems);
+                    var flower = Part<OperationGetSet>(prefab);
+                    flower.m_OperationName = "CutFlower";
+                    flower.m_GetItemNames = new[] { "L12Scissors" };
+                    flower.m_InVisiable = new[] { flower.GetComponent<Image>() };
+                    break;
+                case "Level13":
+                    var screws = Part<LockClickBase>(prefab);
+                    screws.m_OperationName = "WrenchScrew";
+                    screws.m_Keys = new[] { "11", "22", "33", "44" };
+                    screws.m_CompleteClose = true;
                     break;
                 case "Level15":
                     var level15 = prefab.GetComponent<Level15>();

@@ -198,7 +198,7 @@ namespace Tests
         [Fact]
         public void ALockOpenedAsABagPopTakesOneDigitATap()
         {
-            Level(13);
+            Level(3);
             AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, "LockClickBase").GetComponent<LockClickBase>().m_Keys = new[] { "1234" };
             LevelManager.Instance.OpenBagPop("LockClickBase");
             Run("wait 0.1");
