@@ -116,7 +116,7 @@ namespace DG.Tweening
         {
             return To(target, duration, () => target.rotation.eulerAngles, v => target.rotation = Quaternion.Euler(v), s =>
             {
-                if (mode == RotateMode.LocalAxisAdd || mode == RotateMode.WorldAxisAdd) return s + endValue;
+                if (mode == RotateMode.LocalAxisAdd) return s + endValue;
                 if (mode == RotateMode.FastBeyond360) return endValue;
                 return s + new Vector3(Shortest(s.x, endValue.x), Shortest(s.y, endValue.y), Shortest(s.z, endValue.z));
             });

@@ -8,10 +8,10 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InCubic, OutCubic, OutBack, OutBounce }
+    public enum Ease { Unset, Linear, OutQuad, InCubic, OutCubic, OutBack, OutBounce }
     public enum LoopType { Restart, Yoyo }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
+    public enum ScrambleMode { None, All }
 
     public abstract class Tween
     {
@@ -177,7 +177,6 @@ namespace DG.Tweening
             switch (ease)
             {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: { float u = t - 1; return u * u * u + 1; }
                 case Ease.OutBack: { const float s = 1.70158f; float u = t - 1; return u * u * ((s + 1) * u + s) + 1; }

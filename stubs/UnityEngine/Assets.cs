@@ -15,7 +15,6 @@ namespace UnityEngine
     // Art is not in the repository: a sprite, texture or clip asked for by name is a blank one with that name.
     public class Sprite : Object { }
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class AudioClip : Object { }
     public class AnimationClip : Object
     {
@@ -26,7 +25,6 @@ namespace UnityEngine
     {
         internal int m_DoneFrame = Time.frameCount + 1;
         public bool isDone { get { return Time.frameCount >= m_DoneFrame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 
     public class AssetBundleCreateRequest : AsyncOperation
@@ -196,11 +194,13 @@ namespace UnityEngine
     public class AndroidJavaClass : IDisposable
     {
         readonly string m_ClassName;
+        bool m_Disposed;
 
         public AndroidJavaClass(string className) { m_ClassName = className; }
 
         public void CallStatic(string methodName, params object[] args)
         {
+            if (m_Disposed) throw new ObjectDisposedException(m_ClassName);
             Debug.Log("AndroidJavaClass " + m_ClassName + "." + methodName + "(" + string.Join(", ", args ?? new object[0]) + ")");
             switch (methodName)
             {
@@ -222,6 +222,7 @@ namespace UnityEngine
                 go.SendMessage(methodName, message, SendMessageOptions.DontRequireReceiver);
         }
 
-        public void Dispose() { }
+        // Lets go of the Java class: no call may follow.
+        public void Dispose() { m_Disposed = true; }
     }
 }

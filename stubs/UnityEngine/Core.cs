@@ -11,7 +11,7 @@ using Newtonsoft.Json.Serialization;
 namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
     public enum SystemLanguage
     {
@@ -30,7 +30,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get { return (float)s_Time; } }
-        public static float unscaledTime { get { return (float)s_Real; } }
         public static float realtimeSinceStartup { get { return (float)s_Real; } }
         public static int frameCount { get; private set; }
 
@@ -131,7 +130,6 @@ namespace UnityEngine
         public static bool isQuitting { get { return s_Quit; } }
 
         public static event LogCallback logMessageReceived;
-        public static event Action quitting;
 
         public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
@@ -139,7 +137,6 @@ namespace UnityEngine
         {
             Debug.Log("Application.Quit");
             s_Quit = true;
-            quitting?.Invoke();
         }
 
         internal static void RaiseLog(string message, string stackTrace, LogType type) { logMessageReceived?.Invoke(message, stackTrace, type); }
@@ -149,7 +146,6 @@ namespace UnityEngine
             s_Quit = false;
             targetFrameRate = -1;
             logMessageReceived = null;
-            quitting = null;
             Screen.width = 1080;
             Screen.height = 1920;
         }

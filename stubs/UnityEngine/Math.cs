@@ -113,9 +113,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_Random = new System.Random(1);
+        static readonly System.Random s_Random = new System.Random(1);
 
-        public static void InitState(int seed) { s_Random = new System.Random(seed); }
         public static float value { get { return (float)s_Random.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : s_Random.Next(min, max); }
         public static float Range(float min, float max) { return min + (max - min) * value; }

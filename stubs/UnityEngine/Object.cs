@@ -77,8 +77,6 @@ namespace UnityEngine
         // A stand-in prefab or its copy: GetComponent and Find make what is missing, as the prefab held it.
         [NonSerialized] internal bool m_MakesMissing;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -220,7 +218,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.m_Transform; } }
-        public string tag { get; set; }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
@@ -246,8 +243,6 @@ namespace UnityEngine
                 if (gameObject != null) RefreshState();
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_IsOn; } }
 
         internal void RefreshState()
         {
@@ -325,8 +320,6 @@ namespace UnityEngine
             foreach (var co in Simulation.s_Coroutines)
                 if (co.m_Owner == this) co.m_Stopped = true;
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // Finds and calls the messages Unity sends by name (any visibility, inherited too).
@@ -367,8 +360,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent { get { return m_Parent; } set { SetParent(value); } }
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
 
         public Vector3 position
         {
@@ -398,7 +389,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() { MoveSibling(0); }
         public void SetAsLastSibling() { MoveSibling(int.MaxValue); }
-        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         void MoveSibling(int index)
         {
@@ -438,7 +428,5 @@ namespace UnityEngine
             get { return localPosition; }
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
-
-        public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 }

@@ -40,6 +40,7 @@ namespace UnityEngine
                 co.Tick();
             s_Coroutines.RemoveAll(co => co.m_Done);
             GUILayout.s_Labels.Clear();
+            GUILayout.s_Groups.Clear();
             foreach (var b in behaviours)
                 if (b.m_IsOn) Messages.Call(b, "OnGUI");
             Input.EndFrame();

@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_Listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
         public void Invoke() { foreach (var call in m_Listeners.ToArray()) call(); }
     }
 }
@@ -95,16 +94,11 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return s_Current ?? (s_Current = new EventSystem()); } }
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public EventSystem currentInputModule;
-        public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
+        public readonly EventSystem eventSystem;
         public Vector2 position;
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
     }
 
     public struct RaycastResult
@@ -148,10 +142,20 @@ namespace UnityEngine
         public static GUISkin skin { get; } = new GUISkin();
     }
 
-    // Nothing is drawn and nothing is tapped; labels are kept for the host to show.
+    // Nothing is drawn and nothing is tapped; labels are kept for the host to show, and groups are
+    // checked for their pairs as Unity checks them.
     public static class GUILayout
     {
         internal static readonly List<string> s_Labels = new List<string>();
+        internal static readonly Stack<string> s_Groups = new Stack<string>();
+
+        static void Begin(string group) { s_Groups.Push(group); }
+
+        static void End(string group)
+        {
+            if (s_Groups.Count == 0 || s_Groups.Pop() != group)
+                Debug.LogError("GUILayout: Mismatched LayoutGroup." + group);
+        }
 
         public static Rect Window(int id, Rect screenRect, GUI.WindowFunction func, string text, params GUILayoutOption[] options)
         {
@@ -164,11 +168,11 @@ namespace UnityEngine
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { s_Labels.Add(text); }
         public static bool Button(GUIContent content, params GUILayoutOption[] options) { return false; }
         public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return value; }
-        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
-        public static void EndScrollView() { }
-        public static void BeginVertical(params GUILayoutOption[] options) { }
-        public static void EndVertical() { }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { Begin("ScrollView"); return scrollPosition; }
+        public static void EndScrollView() { End("ScrollView"); }
+        public static void BeginVertical(params GUILayoutOption[] options) { Begin("Vertical"); }
+        public static void EndVertical() { End("Vertical"); }
+        public static void BeginHorizontal(params GUILayoutOption[] options) { Begin("Horizontal"); }
+        public static void EndHorizontal() { End("Horizontal"); }
     }
 }
