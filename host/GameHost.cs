@@ -127,7 +127,7 @@ namespace Host
             m_Out.WriteLine("texts: " + string.Join(" | ", texts));
             var bag = Bag;
             if (bag != null && bag.gameObject.activeInHierarchy)
-                m_Out.WriteLine("bag: " + string.Join(", ", Find<BagItem>().Where(b => b.m_Info != null)
+                m_Out.WriteLine("bag: " + string.Join(", ", Find<BagItem>().Where(b => b.m_Info != null).OrderBy(b => b.transform.GetSiblingIndex())
                     .Select(b => b == bag.m_SelectedItem ? "[" + b.m_Info.m_ItemName + "]" : b.m_Info.m_ItemName)));
             var sounds = SoundManager.Instance.gameObject.GetComponents<AudioSource>().SelectMany(s => s.m_Played).Select(c => c.name).ToList();
             if (sounds.Count > m_SoundsShown)

@@ -389,6 +389,7 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() { MoveSibling(0); }
         public void SetAsLastSibling() { MoveSibling(int.MaxValue); }
+        public int GetSiblingIndex() { return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
 
         void MoveSibling(int index)
         {
