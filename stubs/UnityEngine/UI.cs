@@ -72,10 +72,9 @@ namespace UnityEngine.UI
 
     public class GraphicRaycaster : Behaviour
     {
-        // No hit test is made here: no graphic is ever found under the point.
+        // Nothing is drawn, so no graphic is ever under the point: the list gets no results.
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
-            resultAppendList.RemoveAll(r => r.gameObject == null);
         }
     }
 }
