@@ -45,7 +45,7 @@ namespace Host
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     break;
                 case "tilt":
-                    var v = arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                    var v = Numbers(arg);
                     Input.Tilt(new Vector3(v[0], v[1], v[2]));
                     break;
                 case "item":
@@ -94,8 +94,13 @@ namespace Host
         // A pointer event at "X Y", or where the pointer last was.
         static PointerEventData Pointer(string position)
         {
-            var v = position == null ? new float[] { Input.mousePosition.x, Input.mousePosition.y } : position.Split(' ').Select(p => float.Parse(p, CultureInfo.InvariantCulture)).ToArray();
+            var v = position == null ? new float[] { Input.mousePosition.x, Input.mousePosition.y } : Numbers(position);
             return new PointerEventData(EventSystem.current) { position = new Vector2(v[0], v[1]) };
+        }
+
+        static float[] Numbers(string text)
+        {
+            return text.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
         }
 
         public static Window_Bag Bag { get { return WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag); } }
@@ -111,7 +116,6 @@ namespace Host
             var windows = Find<WindowBase>().Select(w => w.GetType().Name).ToList();
             var level = LevelManager.Instance.m_LevelNow;
             m_Out.WriteLine("windows: " + string.Join(", ", windows) + (level != null && level.gameObject.activeSelf ? " | level: " + level.m_LevelName : ""));
-            // A title written one character a text reads as one text.
             var root = UIRoot.Instance;
             var overlays = new List<string>();
             if (Time.timeScale == 0) overlays.Add("time stopped");
@@ -122,6 +126,7 @@ namespace Host
             if (tip != null && tip.gameObject.activeInHierarchy) overlays.Add("tip picture " + tip.m_TipPic.sprite.name);
             if (root.m_PopCloseTrigger.enabled) overlays.Add("pops: " + string.Join(", ", Find<PopBase>().Select(p => p.name)));
             if (overlays.Count > 0) m_Out.WriteLine("screen: " + string.Join(", ", overlays));
+            // A title written one character a text reads as one text.
             var texts = Find<Text>().Where(t => t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text)).GroupBy(t => t.transform.parent)
                 .SelectMany(g => g.All(t => t.text.Length == 1) ? new[] { string.Concat(g.Select(t => t.text)) } : g.Select(t => t.text.Replace("\n", " / ")));
             m_Out.WriteLine("texts: " + string.Join(" | ", texts));

@@ -28,7 +28,7 @@ namespace Tests
             });
         }
 
-        protected static System.Collections.Generic.IEnumerable<T> Find<T>() { return GameHost.Find<T>(); }
+        protected static IEnumerable<T> Find<T>() { return GameHost.Find<T>(); }
 
         protected static T Window<T>(WindowName name) where T : WindowBase { return WindowManager.Instance.GetWindow<T>(name); }
 
