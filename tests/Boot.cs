@@ -15,6 +15,7 @@ namespace Tests
         protected readonly string m_DataPath = Path.Combine(Path.GetTempPath(), "puzzle-tests-" + Guid.NewGuid().ToString("N"));
         protected readonly StringWriter m_Screen = new StringWriter();
         protected readonly List<string> m_Logs = new List<string>();
+        readonly List<string> m_Exceptions = new List<string>();
         protected GameHost m_Host;
 
         protected GameHost Boot(Action setup = null)
@@ -23,7 +24,11 @@ namespace Tests
             m_Logs.Clear();
             return m_Host = GameHost.Boot(m_Screen, m_DataPath, () =>
             {
-                Application.logMessageReceived += (message, stack, type) => m_Logs.Add(type + ": " + message);
+                Application.logMessageReceived += (message, stack, type) =>
+                {
+                    m_Logs.Add(type + ": " + message);
+                    if (type == LogType.Exception) m_Exceptions.Add(message + "\n" + stack);
+                };
                 setup?.Invoke();
             });
         }
@@ -44,6 +49,8 @@ namespace Tests
         {
             Simulation.Reset();
             try { Directory.Delete(m_DataPath, true); } catch (IOException) { }
+            // Any exception the game logged fails the test.
+            Assert.Empty(m_Exceptions);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Level20BalloonsRiseAndTheMatchingPenPopsOne()
+        public void Level20BalloonsRiseTheMatchingPenPopsOneAndItIsUsedAgain()
         {
             Boot();
             Run("GameManager.StartMission 19", "wait 3");
@@ -94,6 +94,10 @@ namespace Tests
             balloon.Btn_Click();
             Assert.Contains("effect_balloon", Run("wait 0.3"));
             Assert.False(balloon.m_Balloon.enabled);
+
+            // Once it has fallen it goes back to the level's stack, and the next balloon is that one again.
+            Run("wait 5");
+            Assert.True(balloon.m_Balloon.enabled);
         }
     }
 }

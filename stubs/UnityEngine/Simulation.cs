@@ -194,8 +194,19 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && Serializable(f.FieldType))
                         yield return f;
+        }
+
+        // What Unity serializes: primitives, enums, strings, objects, the engine's structs, [Serializable] classes of the game,
+        // and arrays and lists of these; any other field (a Stack, a Dictionary, a delegate) keeps what the new object gives it.
+        static bool Serializable(Type type)
+        {
+            if (type.IsArray) return Serializable(type.GetElementType());
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(type.GetGenericArguments()[0]);
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || type.IsValueType && type.Assembly == typeof(Object).Assembly
+                || type.IsDefined(typeof(SerializableAttribute), false) && !(type.Namespace ?? "").StartsWith("System");
         }
 
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
