@@ -117,6 +117,7 @@ namespace Host
             var level = LevelManager.Instance.m_LevelNow;
             m_Out.WriteLine("windows: " + string.Join(", ", windows) + (level != null && level.gameObject.activeSelf ? " | level: " + level.m_LevelName : ""));
             var root = UIRoot.Instance;
+            var bag = Bag;
             var overlays = new List<string>();
             if (Time.timeScale == 0) overlays.Add("time stopped");
             if (root.m_LoadingBg.color.a > 0.5f && root.m_LoadingBg.color.r < 0.1f) overlays.Add("black");
@@ -124,13 +125,13 @@ namespace Host
             if (SoundManager.Instance.m_ASBGM.volume == 0) overlays.Add("sound off");
             var tip = WindowManager.Instance.GetWindow<Window_Tip>(WindowName.Window_Tip);
             if (tip != null && tip.gameObject.activeInHierarchy) overlays.Add("tip picture " + tip.m_TipPic.sprite.name);
+            if (bag != null && bag.gameObject.activeInHierarchy && bag.m_CSIcon.sprite != null) overlays.Add("big picture " + bag.m_CSIcon.sprite.name);
             if (root.m_PopCloseTrigger.enabled) overlays.Add("pops: " + string.Join(", ", Find<PopBase>().Select(p => p.name)));
             if (overlays.Count > 0) m_Out.WriteLine("screen: " + string.Join(", ", overlays));
             // A title written one character a text reads as one text.
             var texts = Find<Text>().Where(t => t.enabled && t.color.a > 0 && !string.IsNullOrEmpty(t.text)).GroupBy(t => t.transform.parent)
                 .SelectMany(g => g.All(t => t.text.Length == 1) ? new[] { string.Concat(g.Select(t => t.text)) } : g.Select(t => t.text.Replace("\n", " / ")));
             m_Out.WriteLine("texts: " + string.Join(" | ", texts));
-            var bag = Bag;
             if (bag != null && bag.gameObject.activeInHierarchy)
                 m_Out.WriteLine("bag: " + string.Join(", ", Find<BagItem>().Where(b => b.m_Info != null).OrderBy(b => b.transform.GetSiblingIndex())
                     .Select(b => b == bag.m_SelectedItem ? "[" + b.m_Info.m_ItemName + "]" : b.m_Info.m_ItemName)));

@@ -53,6 +53,7 @@ namespace Host
                     var result = prefab.GetComponent<Window_Result>();
                     for (int i = 0; i < 2; i++)
                         result.m_ResultContents[i].SetParent(result.m_ResultGos[i].transform, false);
+                    result.m_NextText.transform.SetParent(result.m_NextGo.transform, false);
                     break;
                 case "Level3":
                     prefab.GetComponent<Level3>().m_SkirtUpAnim.m_SpriteList = Frames("lv3SkirtUp", 3);

@@ -46,10 +46,8 @@ namespace Tests
         public void ATipItemShowsItsBigPictureUntilClosed()
         {
             Level(14);
-            Run("item L14Password", "select L14Password");
-            Assert.Equal("L14PasswordBig", Bag.m_CSIcon.sprite.name);
-            Run("Window_Bag.Btn_CloseBig");
-            Assert.Null(Bag.m_CSIcon.sprite);
+            Assert.Contains("big picture L14PasswordBig", Run("item L14Password", "select L14Password"));
+            Assert.DoesNotContain("big picture", Run("Window_Bag.Btn_CloseBig"));
             Assert.Null(Bag.m_SelectedItem);
         }
 

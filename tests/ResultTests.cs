@@ -63,11 +63,9 @@ namespace Tests
         public void NextIsHiddenAfterTheLastLevelAndProgressNeverGoesDown()
         {
             Boot();
-            Run("Window_Start.Btn_UnLockAll", "GameManager.StartMission 25", "Level26.Pass", "wait 0.2");
-            Assert.False(Window<Window_Result>(WindowName.Window_Result).m_NextGo.activeSelf);
+            Assert.DoesNotContain("Next level", Run("Window_Start.Btn_UnLockAll", "GameManager.StartMission 25", "Level26.Pass", "wait 3"));
 
-            Run("Window_Result.Btn_Back", "GameManager.StartMission 2", "Level3.SetL3Fan", "wait 3.2");
-            Assert.True(Window<Window_Result>(WindowName.Window_Result).m_NextGo.activeSelf);
+            Assert.Contains("Next level", Run("Window_Result.Btn_Back", "GameManager.StartMission 2", "Level3.SetL3Fan", "wait 3.2"));
             Assert.Equal(26, GameDataManager.LevelNow);
         }
 
