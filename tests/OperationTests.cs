@@ -76,6 +76,26 @@ namespace Tests
         }
 
         [Fact]
+        public void OperationDragNeedsItsItemSelectedForEachDrag()
+        {
+            Level(12);
+            var drag = Place<OperationDrag>(o =>
+            {
+                o.m_OperationName = "DragKey";
+                o.m_SelectItemName = "L12Key";
+                o.m_GetItemNames = new[] { "L12Leaf" };
+                o.m_TargetPosMin = new[] { new Vector2(100, 100) };
+                o.m_TargetPosMax = new[] { new Vector2(200, 200) };
+            });
+            Run("item L12Key", "select L12Key", "OperationDrag.OnBeginDrag", "OperationDrag.OnDrag 150 150", "OperationDrag.OnEndDrag");
+            Assert.Contains("bag: [L12Key], L12Leaf\n", Run());
+
+            Run("select L12Key", "OperationDrag.OnBeginDrag", "OperationDrag.OnDrag 120 120", "OperationDrag.OnEndDrag");
+            Assert.Equal(new Vector2(150, 150), drag.m_trans.anchoredPosition);
+            Assert.Contains("bag: L12Key, L12Leaf\n", Run());
+        }
+
+        [Fact]
         public void OperationAnimPlaysForwardThenBackwardTellingTheLevel()
         {
             Level(6);

@@ -63,6 +63,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
     {
         if (!m_StartDrag)
             return;
+        m_StartDrag = false;
         if (ChargeSuccess())
             Execute();
         else if (m_FailedReverse)
