@@ -33,6 +33,7 @@ public class LevelBase : MonoBehaviour
 
     public virtual void Close()
     {
+        m_PointerTrans.DOKill();
         gameObject.SetActive(false);
         LevelManager.Instance.CloseAllPanel();
         LevelManager.Instance.CloseAllPop();
