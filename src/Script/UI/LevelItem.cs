@@ -8,7 +8,7 @@ public class LevelItem : MonoBehaviour
     public Text m_LevelName;
     Window_Start m_WindowStart;
 
-    public void Init(Window_Start m_WindowStart,LevelName LevelName)
+    public void Init(Window_Start WindowStart,LevelName LevelName)
     {
         
     }

@@ -25,10 +25,10 @@ public class FPSCounter : MonoBehaviour
     private void OnGUI()
     {
         GUILayout.BeginVertical();
-        GUIStyle todostyle = new GUIStyle();
-        todostyle.fontSize = 40;
-        todostyle.normal.textColor = Color.green;
-        GUILayout.Label(m_FPS.ToString(), todostyle);
+        GUIStyle style = new GUIStyle();
+        style.fontSize = 40;
+        style.normal.textColor = Color.green;
+        GUILayout.Label(m_FPS.ToString(), style);
         GUILayout.EndVertical();
     }
 }

@@ -18,7 +18,7 @@ public class AssetBundleManager : MonoBehaviour
     Dictionary<AssetBundleNames, AssetBundleCreateRequest> m_AssetBundleDic = new Dictionary<AssetBundleNames, AssetBundleCreateRequest>();
 
     //是否還有AssetBundle在讀取中
-    public bool IsLoadAseetBundle
+    public bool IsLoadAssetBundle
     {
         get
         {

@@ -10,7 +10,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSetttingData("Appraise") == "True" ? true : false;
+            return GetSettingData("Appraise") == "True" ? true : false;
         }
         set
         {
@@ -21,7 +21,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSetttingData("Sound", "True") == "True" ? true : false;
+            return GetSettingData("Sound", "True") == "True" ? true : false;
         }
         set
         {
@@ -32,7 +32,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSetttingData("Shake", "True") == "True" ? true : false;
+            return GetSettingData("Shake", "True") == "True" ? true : false;
         }
         set
         {
@@ -46,7 +46,7 @@ public static class GameDataManager
     {
         get
         {
-            return int.Parse(GetSetttingData("Language", "-1"));
+            return int.Parse(GetSettingData("Language", "-1"));
         }
         set
         {
@@ -57,11 +57,11 @@ public static class GameDataManager
     {
         get
         {
-            return int.Parse(GetSetttingData("LevelNow", "0"));
+            return int.Parse(GetSettingData("LevelNow", "0"));
         }
         set
         {
-            if (value <= int.Parse(GetSetttingData("LevelNow", "0")))
+            if (value <= int.Parse(GetSettingData("LevelNow", "0")))
             {
                 return;
             }
@@ -72,7 +72,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSetttingData("GetAllAnswer") == "True" ? true : false;
+            return GetSettingData("GetAllAnswer") == "True" ? true : false;
         }
         set
         {
@@ -83,7 +83,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSetttingData("RemoveAd") == "True" ? true : false;
+            return GetSettingData("RemoveAd") == "True" ? true : false;
         }
         set
         {
@@ -127,25 +127,25 @@ public static class GameDataManager
     }
     public static void InitSettingData()
     {
-        SerializationDictionary<string, string> m_Data = null;
+        SerializationDictionary<string, string> data = null;
         try
         {
-            m_Data = JsonUtility.FromJson<SerializationDictionary<string, string>>(FileManager.ReadFile("Setting"));
+            data = JsonUtility.FromJson<SerializationDictionary<string, string>>(FileManager.ReadFile("Setting"));
         }
         catch (System.Exception e)
         {
             Debug.LogError("设置存档损坏！" + e.ToString());
         }
-        if (m_Data == null)
+        if (data == null)
         {
             m_SettingDic = new Dictionary<string, string>();
         }
         else
         {
-            m_SettingDic = m_Data.ToDictionary();
+            m_SettingDic = data.ToDictionary();
         }
     }
-    public static string GetSetttingData(string Key, string DefaultValue = "")
+    public static string GetSettingData(string Key, string DefaultValue = "")
     {
         string value;
         if (m_SettingDic.TryGetValue(Key, out value))

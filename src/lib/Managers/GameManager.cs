@@ -26,8 +26,8 @@ public class GameManager : MonoBehaviour
     }
     public void Init()
     {
-        GameObject gameObject = Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, "UIRoot"));
-        gameObject.GetComponent<UIRoot>().Init();
+        GameObject uiRoot = Instantiate(AssetBundleManager.Instance.LoadAsset<GameObject>(AssetBundleNames.prefabs, "UIRoot"));
+        uiRoot.GetComponent<UIRoot>().Init();
         GameDataManager.Init();
         LanguageManager.Instance.Init();
         SoundManager.Instance.Init();
@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
     }
     IEnumerator WaitForLoadAllAssetBundles()
     {
-        while (AssetBundleManager.Instance.IsLoadAseetBundle)
+        while (AssetBundleManager.Instance.IsLoadAssetBundle)
         {
             yield return 0;
         }

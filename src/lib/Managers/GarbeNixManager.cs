@@ -25,33 +25,33 @@ public class GarbeNixManager : MonoBehaviour {
 
     public void Init()
     {
-        CallAndoird("init", "YOUR_APP_KEY", "YOUR_APP_SECRET", "http://ads.example/server/p.php", "0", "http://ads.example", "VIDEO_AD_1", "MIXED_AD_1");
+        CallAndroid("init", "YOUR_APP_KEY", "YOUR_APP_SECRET", "http://ads.example/server/p.php", "0", "http://ads.example", "VIDEO_AD_1", "MIXED_AD_1");
     }
 
     public void showBanner(string adID) {
-        CallAndoird("showBanner", adID);
+        CallAndroid("showBanner", adID);
     }
 
     public void ShowInter()
     {
-        CallAndoird("showInter");
+        CallAndroid("showInter");
     }
 
     public void ShowReward()
     {
-        CallAndoird("showReward");
+        CallAndroid("showReward");
     }
 
     public void OnExit()
     {
-        CallAndoird("onExit");
+        CallAndroid("onExit");
     }
 
-    private void CallAndoird(string methodName, params string[] parammters)
+    private void CallAndroid(string methodName, params string[] parameters)
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.talletra.dontcheatly.MainActivity");
 
-        jc.CallStatic(methodName, parammters);
+        jc.CallStatic(methodName, parameters);
     }
 
     public void RewardCallBack(string info) {

@@ -87,7 +87,7 @@ public class Window_Bag : WindowBase
             {
                 if (Info.m_BigSprite != null)
                 {
-                    if (m_LastItemSelect == null || !ContaionCombiInfo(m_LastItemSelect.m_Info, Info))
+                    if (m_LastItemSelect == null || !ContainsCombiInfo(m_LastItemSelect.m_Info, Info))
                     {
                         OpenCS(Info);
                         m_LastItemSelect = Item;
@@ -236,7 +236,7 @@ public class Window_Bag : WindowBase
         m_OpenCSTweener.Rewind();
     }
 
-    private bool ContaionCombiInfo(ItemInfo last, ItemInfo now)
+    private bool ContainsCombiInfo(ItemInfo last, ItemInfo now)
     {
         for (int i = 0; i < m_CombiInfos.Length; i++)
         {

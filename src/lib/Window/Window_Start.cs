@@ -181,10 +181,10 @@ public class Window_Start : WindowBase
 
     public void Btn_OpenConsolo()
     {
-        LogToScreen a = GameManager.Instance.gameObject.GetComponent<LogToScreen>();
-        if (a == null)
-            a = GameManager.Instance.gameObject.AddComponent<LogToScreen>();
-        a.m_DrawWindow = true;
+        LogToScreen logToScreen = GameManager.Instance.gameObject.GetComponent<LogToScreen>();
+        if (logToScreen == null)
+            logToScreen = GameManager.Instance.gameObject.AddComponent<LogToScreen>();
+        logToScreen.m_DrawWindow = true;
     }
     public void Btn_RemoveAd()
     {

@@ -12,7 +12,7 @@ public class Level21 : LevelBase
     public RectTransform m_BananaPeer;
 
     private Sequence m_Tweener;
-    private bool m_SetBanner = false;
+    private bool m_SetBananaPeer = false;
 
     void OnEnable()
     {
@@ -24,7 +24,7 @@ public class Level21 : LevelBase
             .AppendCallback(()=>
             {
                 m_Portangonists[2].enabled = false; m_Portangonists[3].enabled = true;
-                if (m_SetBanner)
+                if (m_SetBananaPeer)
                 {
                     Success(2f, true, false);
                     m_Tweener.Kill(false);
@@ -85,7 +85,7 @@ public class Level21 : LevelBase
 
     public void SetL21BananaPeer()
     {
-        m_SetBanner = true;
+        m_SetBananaPeer = true;
     }
 
     public void SetL21Banana()

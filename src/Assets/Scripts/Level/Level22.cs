@@ -15,7 +15,7 @@ public class Level22 : LevelBase
     
     private Sequence m_FlipTweener;
     private Vector3 m_LastAcc;
-    private bool m_Charge = true;
+    private bool m_CanCheck = true;
 
     void OnEnable()
     {
@@ -25,9 +25,9 @@ public class Level22 : LevelBase
         m_FlipTweener = DOTween.Sequence()
             .OnPlay(()=>
             {
-                m_Charge = false;
+                m_CanCheck = false;
             })
-            .OnComplete(() => { m_Charge = true; m_LastAcc = Input.acceleration; })
+            .OnComplete(() => { m_CanCheck = true; m_LastAcc = Input.acceleration; })
             .Append(m_Paint.rectTransform.DOScale(new Vector3(0, 1, 1), stretch))
             .AppendCallback(() => { m_Paint.sprite = m_PaintSprites[1]; })
             .Append(m_Paint.rectTransform.DOScale(Vector3.one, stretch).SetLoops(2, LoopType.Yoyo))
@@ -39,17 +39,17 @@ public class Level22 : LevelBase
 
     void Update()
     {
-        if (!m_Charge)
+        if (!m_CanCheck)
         {
             return;
         }
 
-        var temp = m_LastAcc - Input.acceleration;
-        if( (Mathf.Abs(temp.x) >= 0.5f) || (Mathf.Abs(temp.y) >= 0.5f) || (Mathf.Abs(temp.z) >= 0.5f) )
+        var accDelta = m_LastAcc - Input.acceleration;
+        if( (Mathf.Abs(accDelta.x) >= 0.5f) || (Mathf.Abs(accDelta.y) >= 0.5f) || (Mathf.Abs(accDelta.z) >= 0.5f) )
         {
             Success(3f, true, false);
             SoundManager.Instance.PlayEffect(SoundName.effect_crow, 1);
-            m_Charge = false;
+            m_CanCheck = false;
             m_SoundEffect.Stop();
             const float stretch = 0.15f;
             DOTween.Sequence()

@@ -41,7 +41,7 @@ public class Level6 : LevelBase
         if(m_IsHot) return;
         
         m_HotStep += 1;
-        ChargeHot();
+        CheckHot();
         
         m_AirConSign[0].enabled = m_AirHot = true;
         m_IsHot = true;
@@ -52,13 +52,13 @@ public class Level6 : LevelBase
     public void MoveWindowPositive()
     {
         m_HotStep -= 1;
-        ChargeHot();
+        CheckHot();
     }
 
     public void MoveWindowReverse()
     {
         m_HotStep += 1;
-        ChargeHot();
+        CheckHot();
     }
 
     public void L6MoveClound()
@@ -98,7 +98,7 @@ public class Level6 : LevelBase
         });
     }
 
-    private void ChargeHot()
+    private void CheckHot()
     {
         if(m_DropJackets) return;
         

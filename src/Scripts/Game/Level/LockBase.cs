@@ -27,9 +27,9 @@ public abstract class LockBase : BagPopBase
         Init();
     }
 
-    public override void Init(params object[] paramters)
+    public override void Init(params object[] parameters)
     {
-        base.Init(paramters);
+        base.Init(parameters);
         m_Inited = true;
 
         for (int i = 0;i < m_Triggers.Length; i++)
@@ -42,7 +42,7 @@ public abstract class LockBase : BagPopBase
         }
     }
 
-    public virtual void LockOpen(string paramters = null)
+    public virtual void LockOpen(string parameters = null)
     {
         m_LockOpend = true;
         Window_Bag myBag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
@@ -86,7 +86,7 @@ public abstract class LockBase : BagPopBase
                 LevelManager.Instance.ClosePop();
             });
         }    
-        LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName, paramters, SendMessageOptions.DontRequireReceiver);
+        LevelManager.Instance.m_LevelNow.SendMessage(m_OperationName, parameters, SendMessageOptions.DontRequireReceiver);
     }
 
     public virtual void Btn_TriggerClick(int index)

@@ -12,16 +12,16 @@ public class LockClickBase : LockBase
     protected string m_MyKey;
     protected int m_MaxLength;
 
-    public override void Init(params object[] paramters)
+    public override void Init(params object[] parameters)
     {
-        base.Init(paramters);
+        base.Init(parameters);
         for(int i = 0; i < m_Keys.Length; i++)
         {
             if (m_Keys[i].Length > m_MaxLength)
                 m_MaxLength = m_Keys[i].Length;
         }
     }
-    public virtual void Failed(string paramters = null)
+    public virtual void Failed(string parameters = null)
     {
         m_Text.DOColor(Color.red, 0.1f).SetLoops(4, LoopType.Yoyo).OnStart(() =>
         {

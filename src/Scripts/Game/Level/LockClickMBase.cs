@@ -10,9 +10,9 @@ public class LockClickMBase : LockBase
 
     protected int[] m_MyKey;
 
-    public override void Init(params object[] paramters)
+    public override void Init(params object[] parameters)
     {
-        base.Init(paramters);
+        base.Init(parameters);
         m_MyKey = new int[m_Text.Length];
        
     }

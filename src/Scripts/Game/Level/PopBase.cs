@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PopBase : MonoBehaviour
 {
-    public virtual void Init(params object[] paramters)
+    public virtual void Init(params object[] parameters)
     {
 
     }

@@ -64,7 +64,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
         if (!m_StartDrag)
             return;
         m_StartDrag = false;
-        if (ChargeSuccess())
+        if (CheckSuccess())
             Execute();
         else if (m_FailedReverse)
         {
@@ -86,7 +86,7 @@ public class OperationDrag : OperationBase, IDragHandler, IBeginDragHandler, IEn
             m_InRaycast[i].raycastTarget = false;
     }
 
-    bool ChargeSuccess()
+    bool CheckSuccess()
     {
         int i;
         for (i = 0; i < m_TargetPosMax.Length; i++)
