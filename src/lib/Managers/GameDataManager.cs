@@ -10,7 +10,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSettingData("Appraise") == "True" ? true : false;
+            return GetSettingData("Appraise") == "True";
         }
         set
         {
@@ -21,7 +21,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSettingData("Sound", "True") == "True" ? true : false;
+            return GetSettingData("Sound", "True") == "True";
         }
         set
         {
@@ -32,7 +32,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSettingData("Shake", "True") == "True" ? true : false;
+            return GetSettingData("Shake", "True") == "True";
         }
         set
         {
@@ -72,7 +72,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSettingData("GetAllAnswer") == "True" ? true : false;
+            return GetSettingData("GetAllAnswer") == "True";
         }
         set
         {
@@ -83,7 +83,7 @@ public static class GameDataManager
     {
         get
         {
-            return GetSettingData("RemoveAd") == "True" ? true : false;
+            return GetSettingData("RemoveAd") == "True";
         }
         set
         {

@@ -11,15 +11,12 @@ public class Window_Tip : WindowBase
     public override void Open()
     {
         base.Open();
-        Sprite levelInfo = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Tip" + (int)LevelManager.Instance.m_LevelNow.m_LevelName);
-        m_TipPic.sprite = levelInfo;
+        m_TipPic.sprite = AssetBundleManager.Instance.LoadAsset<Sprite>(AssetBundleNames.textures, "Tip" + (int)LevelManager.Instance.m_LevelNow.m_LevelName);
         m_TipPic.SetNativeSize();
         m_ContentTrans.anchoredPosition = Vector2.zero;
     }
     public override void Close()
     {
         base.Close();
-
-        Window_Result window = WindowManager.Instance.GetWindow<Window_Result>(WindowName.Window_Result);
     }
 }

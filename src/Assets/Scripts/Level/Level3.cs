@@ -23,19 +23,19 @@ public class Level3 : LevelBase
     {
         m_Tweener = DOTween.Sequence()
             .Append(m_HeadTrans.DORotate(new Vector3(0f, 0f, 45f), 0.3f))
-            .AppendCallback(new TweenCallback(() =>
+            .AppendCallback(() =>
             {
                 m_Faces[0].enabled = false;
                 m_Faces[1].enabled = true;
-            }))
+            })
             .AppendInterval(0.3f)
             .Append(m_HeadTrans.DORotate(Vector3.zero, 0.3f))
             .Append(m_Pen.rectTransform.DOAnchorPosX( -100f, 0.1f).SetLoops(16, LoopType.Yoyo))
-            .AppendCallback(new TweenCallback(() =>
+            .AppendCallback(() =>
             {
                 m_Faces[1].enabled = false;
                 m_Faces[0].enabled = true;
-            }))
+            })
             .AppendInterval(2f)
             .SetLoops(-1);
     }

@@ -23,16 +23,16 @@ public class Level5 : LevelBase
         m_Tweener = DOTween.Sequence()
             .Append(m_HandPhoneTrans.DOAnchorPosX(35, 0.5f))
             .Insert(0, m_HeadTrans.DORotate(new Vector3(0f, 0f, 60f), 0.5f))
-            .AppendCallback(new TweenCallback(() =>
+            .AppendCallback(() =>
             {
                 m_Happy.enabled = true;
-            }))
+            })
             .Append(m_HeadTrans.DORotate(new Vector3(0f, 0f, 25f), 0.5f))
             .Insert(0.5f, m_HandPhoneTrans.DOAnchorPosX(5, 0.5f))
-            .AppendCallback(new TweenCallback((() =>
+            .AppendCallback(() =>
             {
                 m_LegAnim.Play();
-            })))
+            })
             .Append(m_PenTrans.DOAnchorPosX( -50f, 0.1f).SetLoops(16, LoopType.Yoyo))
             .AppendCallback(() =>
             {
