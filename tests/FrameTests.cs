@@ -59,9 +59,16 @@ namespace Tests
             anim.m_RealTime = true;
             anim.gameObject.SetActive(false);
             anim.gameObject.SetActive(true);
+            // One sprite bounces on itself.
+            var single = Anim(PlayFrameType.PingPong, 3, PlayFrameEndType.Destroy);
+            single.m_SpriteList = single.m_SpriteList.Take(1).ToArray();
+            single.m_RealTime = true;
+            single.gameObject.SetActive(false);
+            single.gameObject.SetActive(true);
 
             Assert.Equal("abcba", Play(anim, 1f));
             Assert.True(anim == null);
+            Assert.True(single == null);
         }
 
         [Fact]
@@ -92,8 +99,12 @@ namespace Tests
 
             Run("select " + other, "item L20" + colour + "Pen", "select L20" + colour + "Pen");
             balloon.Btn_Click();
+            balloon.Btn_Click();
             Assert.Contains("effect_balloon", Run("wait 0.3"));
             Assert.False(balloon.m_Balloon.enabled);
+            // A second tap while it pops still lets it fall back to the stack once.
+            Run("wait 1.9");
+            Assert.Single(((Level20)LevelManager.Instance.m_LevelNow).m_BalloonStacks, balloon);
 
             // Once it has fallen it goes back to the level's stack, and the next balloon is that one again.
             Run("wait 5");

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -75,6 +76,40 @@ namespace Tests
             Assert.DoesNotContain(success ? "Failed..." : "Success!", screen);
             Assert.Equal(success ? level : 0, GameDataManager.LevelNow);
             Assert.DoesNotContain(m_Logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+        }
+
+        public static IEnumerable<object[]> Pictures()
+        {
+            // The tape taken to the mouse hole leaves the bag.
+            yield return new object[] { 15, Use("L15Tape", "Level15.MouseHoleClick"), (Func<LevelBase, string, bool>)((level, screen) => screen.Contains("bag: \n")) };
+            // A swing without the stone and tree hides the placed hammer.
+            yield return new object[] { 16, Use("L16Hummer", "Level16.ThorClick").Append("Level16.ThorClick").ToArray(), (Func<LevelBase, string, bool>)((level, screen) => !((Level16)level).m_Thors[1].enabled) };
+            // Winning with the cloth first stops the hint sign as well.
+            yield return new object[] { 25, Use("L25Cloth", "Level25.MonitorClick").Concat(Use("L25Flower", "Level25.MonitorClick")).ToArray(), (Func<LevelBase, string, bool>)((level, screen) => !((Level25)level).m_Sign.enabled) };
+        }
+
+        [Theory]
+        [MemberData(nameof(Pictures))]
+        public void AStepLeavesTheSceneAsItShows(int level, string[] commands, Func<LevelBase, string, bool> shown)
+        {
+            Boot();
+            Run("GameManager.StartMission " + (level - 1));
+            Assert.True(shown(LevelManager.Instance.m_LevelNow, Run(commands)));
+        }
+
+        [Fact]
+        public void Level17TheHeartShakesThePhoneAndARestartStopsTheOldAnswerAnimation()
+        {
+            Boot();
+            Run("GameManager.StartMission 16");
+            var old = (Level17)LevelManager.Instance.m_LevelNow;
+            Run(Use("L17SnowBall", "Level17.ForkClick").Concat(Use("L17Tree", "Level17.ForkClick")).Concat(Use("L17SnowBow", "Level17.ForkClick")).Append("wait 1.2").ToArray());
+            Assert.Contains(m_Logs, l => l.Contains("UnityTool.Shake"));
+
+            Run("wait 3", "Window_Result.Btn_Restart");
+            var position = old.m_Answer.rectTransform.anchoredPosition;
+            Run("wait 3");
+            Assert.Equal(position, old.m_Answer.rectTransform.anchoredPosition);
         }
     }
 }

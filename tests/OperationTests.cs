@@ -153,6 +153,7 @@ namespace Tests
             Level(1);
             Place<PlayEffect>(o => o.m_EffectName = "effect_bird");
             Assert.Contains("sounds: effect_bird", Run("PlayEffect.OnPointerClick"));
+            Assert.Contains(SoundManager.Instance.m_ASEffect.m_Played, c => c.name == "effect_bird");
         }
 
         [Fact]

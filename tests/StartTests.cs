@@ -107,6 +107,13 @@ namespace Tests
             Assert.DoesNotContain("[Console]", Run("wait 0.1"));
             Debug.LogError("broken");
             Assert.Contains("| broken", Run("wait 0.1"));
+
+            // A destroyed console no longer listens.
+            var console = GameManager.Instance.GetComponent<LogToScreen>();
+            console.m_DrawWindow = false;
+            Object.Destroy(console);
+            Debug.LogError("broken again");
+            Assert.False(console.m_DrawWindow);
         }
 
         [Theory]

@@ -107,6 +107,8 @@ namespace UnityEngine
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+        public static int Max(int a, int b) { return a > b ? a : b; }
+        public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * t; }
     }

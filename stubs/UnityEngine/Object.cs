@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: objects, game objects, components, transforms and behaviours,
-// with Unity's message order (Awake, OnEnable, Start, Update, OnGUI, OnDisable) run by Simulation.
+// with Unity's message order (Awake, OnEnable, Start, Update, OnGUI, OnDisable, OnDestroy) run by Simulation.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -275,6 +275,7 @@ namespace UnityEngine
                 Messages.Call(this, "OnDisable");
             }
             if (this is MonoBehaviour mb) mb.StopAllCoroutines();
+            if (m_Awoken) Messages.Call(this, "OnDestroy");
         }
     }
 

@@ -155,13 +155,13 @@ public class PlayFrameBySprites : MonoBehaviour
                     if (index > m_SpriteList.Length - 1)
                     {
                         direction = -direction;
-                        index += (2 * direction);
+                        index = Mathf.Max(0, index + 2 * direction);
                         time--;
                     }
                     else if (index < 0)
                     {
                         direction = -direction;
-                        index += (2 * direction);
+                        index = Mathf.Min(m_SpriteList.Length - 1, index + 2 * direction);
                         time--;
                         yield return new WaitForSeconds(m_LoopDelay);
                     }
@@ -220,13 +220,13 @@ public class PlayFrameBySprites : MonoBehaviour
                     if (index > m_SpriteList.Length - 1)
                     {
                         direction = -direction;
-                        index += (2 * direction);
+                        index = Mathf.Max(0, index + 2 * direction);
                         time--;
                     }
                     else if (index < 0)
                     {
                         direction = -direction;
-                        index += (2 * direction);
+                        index = Mathf.Min(m_SpriteList.Length - 1, index + 2 * direction);
                         time--;
                         yield return new WaitForSecondsRealtime(m_LoopDelay);
                     }

@@ -64,7 +64,7 @@ public class SoundManager : MonoBehaviour
             effect = AssetBundleManager.Instance.LoadAsset<AudioClip>(AssetBundleNames.sounds, SoundName.ToString());
             m_ACDic.Add(SoundName, effect);
         }
-        m_ASBGM.PlayOneShot(effect, VolumeScale);
+        m_ASEffect.PlayOneShot(effect, VolumeScale);
     }
 
     public void PlayEffect(string SoundName, float VolumeScale = 1f)

@@ -31,6 +31,7 @@ public class L20Balloon : MonoBehaviour
     {
         SoundManager.Instance.PlayEffect(SoundName.effect_balloon, 1f);
         m_Trans.DOKill(false);
+        m_Boom.rectTransform.DOKill(false);
         m_Boom.rectTransform.DOScale(Vector3.one, 0.1f).OnComplete(() => 
         {
             m_Boom.enabled = m_Balloon.enabled = false;

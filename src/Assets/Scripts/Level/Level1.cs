@@ -27,6 +27,11 @@ public class Level1 : LevelBase
                             .SetLoops(-1, LoopType.Restart);
     }
 
+    void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void CatchHand()
     {
         if (m_Hand.sprite.name == "answerHand3")

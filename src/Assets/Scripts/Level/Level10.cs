@@ -45,6 +45,11 @@ public class Level10 : LevelBase
                            .SetLoops(-1, LoopType.Restart);
     }
 
+    void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void ManClick()
     {
         Window_Bag myBag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);

@@ -49,6 +49,11 @@ public class Level11 : LevelBase
             .SetLoops(-1);
     }
 
+    private void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void Btn_OpenBox(int index)
     {
         SoundManager.Instance.PlayEffect(SoundName.ui_item, 1f);

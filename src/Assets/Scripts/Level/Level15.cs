@@ -75,6 +75,7 @@ public class Level15 : LevelBase
         Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);
         if (bag.IsSelect("L15Tape"))
         {
+            bag.UseItem();
             m_HomeTape.enabled = true;
         }else if (bag.IsSelect("L15Cheess"))
         {

@@ -108,7 +108,7 @@ public class Level16 : LevelBase
             else
             {
                 Failed(3,ignoreTime:false);
-                m_Thors[0].enabled = false;
+                m_Thors[1].enabled = false;
                 m_Thors[2].enabled = true;
                 SoundManager.Instance.PlayEffect(SoundName.effect_eletric);
                 m_Dark.DOFade(0.75f, 0.1f);

@@ -110,7 +110,7 @@ public class Level17 : LevelBase
                               CoroutineManager.Instance.DelayStart(0.5f, delegate
                               {
                                     this.m_Heart.enabled = true;
-                                    this.m_Heart.rectTransform.DOScale(Vector2.one, 0.1f).SetLoops(-1, LoopType.Yoyo).OnComplete(delegate
+                                    this.m_Heart.rectTransform.DOScale(Vector2.one, 0.1f).SetLoops(-1, LoopType.Yoyo).OnStepComplete(delegate
                                     {
                                           MyUtility.Shake(3);
                                     });
@@ -161,6 +161,11 @@ public class Level17 : LevelBase
                   this.m_Answer.sprite = this.m_AnswerSprites[UnityEngine.Random.Range(0, this.m_AnswerSprites.Length)];
                   this.m_Answer.SetNativeSize();
             }).Append(m_Answer.DOFade(1f, 0.5f)).Append(trans.DOAnchorPosX(-160f, 0.5f, false)).Insert(0.5f, trans.DOAnchorPosY(110f, 0.5f, false).SetEase(Ease.OutCubic)).Append(trans.DOAnchorPosX(-130f, 0.5f, false).SetLoops(5, LoopType.Yoyo).SetEase(Ease.Linear)).Insert(1f, trans.DOAnchorPosY(-76f, 2.5f, false)).Insert(1f, trans.DOShakeRotation(0.25f, new Vector3(0f, 0f, 30f), 1, 90f, true).SetLoops(10, LoopType.Yoyo)).Append(m_Answer.DOFade(0f, 0.25f)).AppendInterval(2f).SetLoops(-1, LoopType.Restart);
+      }
+
+      private void OnDisable()
+      {
+            this.m_Tweener.Kill(false);
       }
 
       public Image m_ManCry;

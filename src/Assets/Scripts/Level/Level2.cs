@@ -66,6 +66,11 @@ public class Level2 : LevelBase
             .AppendInterval(2).SetLoops(-1);
     }
 
+    void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void Btn_BallClick()
     {
         Success(2f, true, false);

@@ -53,6 +53,11 @@ public class Level21 : LevelBase
             .AppendInterval(1).SetLoops(-1);
     }
 
+    void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void TrashClick()
     {
         m_Trashs[0].enabled = false;

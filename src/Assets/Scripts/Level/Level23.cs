@@ -71,6 +71,11 @@ public class Level23 : LevelBase
 		}).SetLoops(-1, LoopType.Restart);
 	}
 
+	private void OnDisable()
+	{
+		m_Tweener.Kill();
+	}
+
 	public void L23BoxClick()
 	{
 		Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);

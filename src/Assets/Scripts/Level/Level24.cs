@@ -69,6 +69,11 @@ public class Level24 : LevelBase
 		.AppendInterval(2f).SetLoops(-1, LoopType.Restart);
 	}
 
+	private void OnDisable()
+	{
+		m_Tweener.Kill();
+	}
+
 	public void GetL24Ball()
 	{
 		m_Tweener.Restart();

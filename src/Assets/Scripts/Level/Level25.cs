@@ -36,6 +36,11 @@ public class Level25 : LevelBase
 		.SetLoops(-1, LoopType.Restart);
 	}
 
+	private void OnDisable()
+	{
+		m_Tweener.Kill();
+	}
+
 	public void BlackboardClick()
 	{
 		m_BlackBoardClickCount++;
@@ -168,6 +173,7 @@ public class Level25 : LevelBase
 			if (m_WearCloths[1].enabled)
 			{
 				Success(3f);
+				m_Sign.enabled = false;
 				m_SnowWhite.DOFade(1, 1f).OnComplete(delegate
 				{
 					m_Shy.enabled = true;

@@ -40,6 +40,11 @@ public class Level3 : LevelBase
             .SetLoops(-1);
     }
 
+    private void OnDisable()
+    {
+        m_Tweener.Kill();
+    }
+
     public void SetL3Fan()
     {
         Success(3f);

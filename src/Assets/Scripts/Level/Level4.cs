@@ -35,6 +35,11 @@ public class Level4 : LevelBase
             .SetLoops(-1);
     }
 
+    private void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
+
     public void SetL4Helmet1()
     {
         Failed(6f);

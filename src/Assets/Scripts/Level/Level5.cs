@@ -42,6 +42,11 @@ public class Level5 : LevelBase
             .SetLoops(-1);
     }
 
+    private void OnDisable()
+    {
+        m_Tweener.Kill();
+    }
+
     public void Btn_HeadClick()
     {
         Window_Bag bag = WindowManager.Instance.GetWindow<Window_Bag>(WindowName.Window_Bag);

@@ -44,6 +44,11 @@ public class Level8 : LevelBase
             .Append(m_PenTrans.DOAnchorPosX(-45, 0.1f).SetLoops(14, LoopType.Yoyo))
             .AppendInterval(2).SetLoops(-1);
     }
+
+    private void OnDisable()
+    {
+        m_Tweener.Kill(false);
+    }
     public void SetL8Key1()
     {
         Failed(3f);
